@@ -21,6 +21,17 @@ namespace Brarito.TimeKeeper.Tests
 			return process;
 		}
 
+		private static void Stop(Process process)
+		{
+			process.Kill();
+			process.WaitForExit();
+		}
+
+		private static ITimeKeeperService Connect()
+		{
+			return (ITimeKeeperService)Activator.GetObject(typeof(ITimeKeeperService), "tcp://localhost:8085/TimeKeeperService");
+		}
+
 		private static string ReadLog()
 		{
 			using(StreamReader reader = new StreamReader(new FileStream(Log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
@@ -36,17 +47,36 @@ namespace Brarito.TimeKeeper.Tests
 			Process service = Start("TimeKeeper.exe", Folder);
 			try
 			{
-				ITimeKeeperService kiosk = (ITimeKeeperService)Activator.GetObject(typeof(ITimeKeeperService), "tcp://localhost:8085/TimeKeeperService");
-				kiosk.ReportTime(7, "not a time", "Eastern Standard Time", false);
+				Connect().ReportTime(7, "not a time", "Eastern Standard Time", false);
 				string log = ReadLog();
 				Assert.Contains("DEFAULT Error inserting kiosk time log", log);
 				Assert.Contains("System.FormatException", log);
 			}
 			finally
 			{
-				service.Kill();
-				service.WaitForExit();
+				Stop(service);
 			}
+		}
+
+		[Fact]
+		public void ReportedTimesAreInsertedIntoKioskTimeLog()
+		{
+			File.Delete(Log);
+			Process database = Start("SqlServer.exe", Folder);
+			Process service = Start("TimeKeeper.exe", Folder);
+			try
+			{
+				ITimeKeeperService kiosk = Connect();
+				kiosk.ReportTime(7, "2026-12-13 10:15:00", "Eastern Standard Time", false);
+				kiosk.ReportTime(12, "2026-07-01 08:30:00", "Pacific Daylight Time", true);
+			}
+			finally
+			{
+				Stop(service);
+				Stop(database);
+			}
+			Assert.Equal("KioskTimeLog: 7, 2026-12-13 10:15:00, Eastern Standard Time, False\nKioskTimeLog: 12, 2026-07-01 08:30:00, Pacific Daylight Time, True\n", database.StandardOutput.ReadToEnd());
+			Assert.DoesNotContain("Error", ReadLog());
 		}
 	}
 }
