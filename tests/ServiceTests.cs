@@ -14,9 +14,9 @@ namespace Brarito.TimeKeeper.Tests
 		/// <summary>
 		/// Starts a program under Mono and waits for its first line on standard output.
 		/// </summary>
-		private static Process Start(string program, string folder)
+		private static Process Start(string program)
 		{
-			Process process = Process.Start(new ProcessStartInfo("mono", program) { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardOutput = true });
+			Process process = Process.Start(new ProcessStartInfo("mono", program) { WorkingDirectory = Folder, UseShellExecute = false, RedirectStandardOutput = true });
 			process.StandardOutput.ReadLine();
 			return process;
 		}
@@ -44,7 +44,7 @@ namespace Brarito.TimeKeeper.Tests
 		public void BadTimeIsLoggedAndTheCallReturns()
 		{
 			File.Delete(Log);
-			Process service = Start("TimeKeeper.exe", Folder);
+			Process service = Start("TimeKeeper.exe");
 			try
 			{
 				Connect().ReportTime(7, "not a time", "Eastern Standard Time", false);
@@ -62,8 +62,8 @@ namespace Brarito.TimeKeeper.Tests
 		public void ReportedTimesAreInsertedIntoKioskTimeLog()
 		{
 			File.Delete(Log);
-			Process database = Start("SqlServer.exe", Folder);
-			Process service = Start("TimeKeeper.exe", Folder);
+			Process database = Start("SqlServer.exe");
+			Process service = Start("TimeKeeper.exe");
 			try
 			{
 				ITimeKeeperService kiosk = Connect();

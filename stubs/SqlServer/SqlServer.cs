@@ -93,9 +93,9 @@ namespace Brarito.TimeKeeper.Stubs
 		{
 			MemoryStream message = new MemoryStream();
 			byte[] header = new byte[8];
+			type = 0;
 			do
 			{
-				type = 0;
 				if(!Fill(stream, header))
 				{
 					return null;
