@@ -2,7 +2,7 @@
 CREATE TABLE KioskTimeLog
 (
 	KioskID bigint,
-	ReportedTime datetime,
+	ReportedDateTime datetime,
 	ReportedTimeZone nvarchar(100),
 	IsDaylightSavings bit
 )
@@ -10,10 +10,10 @@ GO
 
 CREATE PROCEDURE tmp_InsertKioskTimeLog
 	@KioskID bigint,
-	@ReportedTime datetime,
+	@ReportedDateTime datetime,
 	@ReportedTimeZone nvarchar(100),
 	@IsDaylightSavings bit
 AS
-	INSERT INTO KioskTimeLog (KioskID, ReportedTime, ReportedTimeZone, IsDaylightSavings)
-	VALUES (@KioskID, @ReportedTime, @ReportedTimeZone, @IsDaylightSavings)
+	INSERT INTO KioskTimeLog (KioskID, ReportedDateTime, ReportedTimeZone, IsDaylightSavings)
+	VALUES (@KioskID, @ReportedDateTime, @ReportedTimeZone, @IsDaylightSavings)
 GO

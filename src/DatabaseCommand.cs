@@ -206,9 +206,7 @@ namespace Brarito.TimeKeeper
 		/// <returns></returns>
 		public static bool operator ==(object one, DatabaseCommand two)
 		{
-			// Calls Equals on the right operand, so that operand must not be null or this throws
-			// NullReferenceException.
-			return two.Equals(one);
+			return (object)two == null ? one == null : two.Equals(one);
 		}
 
 		/// <summary>
@@ -221,21 +219,21 @@ namespace Brarito.TimeKeeper
 		/// <returns>DetabaseCommand does not equal Object</returns>
 		public static bool operator !=(object one, DatabaseCommand two)
 		{
-			return !two.Equals(one);
+			return (object)two == null ? one != null : !two.Equals(one);
 		}
 		
 		
 		/// <summary>
-		/// Calls Equals on the left operand, which must not be null.
+		/// Calls Equals on the left operand; a null operand equals only null.
 		/// </summary>
 		public static bool operator ==(DatabaseCommand one, object two)
 		{
-			return one.Equals(two);
+			return (object)one == null ? two == null : one.Equals(two);
 		}
 
 		public static bool operator !=(DatabaseCommand one, object two)
 		{
-			return !one.Equals(two);
+			return (object)one == null ? two != null : !one.Equals(two);
 		}
 		#region Overrides of Object
 		/// <summary>
@@ -253,9 +251,9 @@ namespace Brarito.TimeKeeper
 				return CompareCommand(obj as SqlCommand);
 			}
 			
-			// Otherwise only the same runtime type can be equal; a subclass instance never equals
-			// a base instance.
-			if(!obj.GetType().Equals(GetType()))
+			// Otherwise only the same runtime type can be equal, and never null; a subclass
+			// instance never equals a base instance.
+			if(obj == null || !obj.GetType().Equals(GetType()))
 			{
 				return false;
 			}
@@ -312,7 +310,7 @@ namespace Brarito.TimeKeeper
 			string invalidParamValues = string.Empty;
 			foreach(SqlParameter param in Parameters)
 			{
-				// Each pair ends with ", ", e.g. "@KioskID=7, @ReportedTime=...,".
+				// Each pair ends with ", ", e.g. "@KioskID=7, @ReportedDateTime=...,".
 				paramValues += string.Format("{0}={1}, ", param.ParameterName, param.Value);
 			}
 

@@ -13,7 +13,7 @@ namespace Brarito.TimeKeeper
 		/// <summary>
 		/// ReportedDateTime in the database.
 		/// </summary>
-		public const string REPORTED_DATETIME = "@ReportedTime";
+		public const string REPORTED_DATETIME = "@ReportedDateTime";
 
 		/// <summary>
 		/// ReportedTimeZone in the database.

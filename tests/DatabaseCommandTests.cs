@@ -21,6 +21,10 @@ namespace Brarito.TimeKeeper.Tests
 			Assert.True(one != (object)other);
 			Assert.Contains("@KioskID=7", one.ToString());
 			Assert.Contains("@KioskID=8", one.ToString());
+			InsertKioskTimeLogCommand none = null;
+			Assert.False(one.Equals(null));
+			Assert.True(one != (object)null);
+			Assert.True(none == (object)null);
 
 			one.AddParameters(new SqlParameter[] { new SqlParameter(ParameterNames.KIOSK_ID, 9L) });
 			Assert.Single(one.Parameters);

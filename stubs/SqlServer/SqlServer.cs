@@ -28,7 +28,7 @@ namespace Brarito.TimeKeeper.Stubs
 		private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
 		/// <summary>
-		/// The rows of KioskTimeLog: KioskID, ReportedTime, ReportedTimeZone, IsDaylightSavings.
+		/// The rows of KioskTimeLog: KioskID, ReportedDateTime, ReportedTimeZone, IsDaylightSavings.
 		/// </summary>
 		private static readonly List<object[]> KioskTimeLog = new List<object[]>();
 
@@ -198,7 +198,7 @@ namespace Brarito.TimeKeeper.Stubs
 				return;
 			}
 
-			object[] row = { parameters["@KioskID"], parameters["@ReportedTime"], parameters["@ReportedTimeZone"], parameters["@IsDaylightSavings"] };
+			object[] row = { parameters["@KioskID"], parameters["@ReportedDateTime"], parameters["@ReportedTimeZone"], parameters["@IsDaylightSavings"] };
 			lock(KioskTimeLog)
 			{
 				KioskTimeLog.Add(row);
