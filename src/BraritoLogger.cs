@@ -20,7 +20,7 @@ namespace Brarito.TimeKeeper
 		
 		public BraritoLogger()
 		{
-			_defaultLogger = log4net.LogManager.GetLogger("DefaultLogger");
+			_defaultLogger = log4net.LogManager.GetLogger(LoggingAppenders.DEFAULT_LOG_APPENDER);
 		}
 			
 		public enum Log4NetSetting { PaymentService, KioskService, BraritoService }
