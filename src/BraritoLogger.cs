@@ -32,7 +32,7 @@ namespace Brarito.TimeKeeper
 
 		public virtual void Write(string message, LevelWrapper level)
 		{
-			Write(message, level, (Exception)null);
+			Write(message, level, null);
 		}
 	
 		public virtual void Write(string message, Exception ex)
